@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.U2D;
+using UnityEngine.Advertisements;
 
 public class GameControl : MonoBehaviour
 {
@@ -1051,6 +1052,26 @@ public class GameControl : MonoBehaviour
         videAdButton.SetActive(false);//make videAdButton off
         PlayerControl.playerInstance.SaveUsingAd();//recall the player for resume
         StartCoroutine(CountingResume());//counting for resume
+    }
+
+    /// <summary>
+    /// Shows a rewarded video through the ad service. Only a finished video revives the player; a
+    /// skipped or failed one leaves the game over as it is.
+    /// </summary>
+    public void ShowRewardedVideo()//put shield video ad button
+    {
+        ShowOptions options = new ShowOptions();
+        options.resultCallback = HandleShowResult;//the service reports how the video ended
+        Advertisement.Show("rewardedVideo", options);
+    }
+
+    private void HandleShowResult(ShowResult result)
+    {
+        if (result == ShowResult.Finished)//player watched the whole video
+        {
+            adWatched = true;
+            SavePlayer();
+        }
     }
 
     /// <summary>
