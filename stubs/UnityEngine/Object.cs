@@ -73,7 +73,7 @@ namespace UnityEngine
         /// <summary>
         /// Takes effect at the end of the frame.
         /// </summary>
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject obj)
         {
             PlayerLoop.doomed.Add(obj);
         }
@@ -290,11 +290,6 @@ namespace UnityEngine
             localScale = other.localScale;
             rotation = other.rotation;
             localRotation = other.localRotation;
-        }
-
-        internal override Component Copy()
-        {
-            throw new InvalidOperationException("a Transform is made with its GameObject");
         }
     }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<Object> doomed = new List<Object>();
+        internal static readonly List<GameObject> doomed = new List<GameObject>();
         private static readonly List<Routine> routines = new List<Routine>();
         private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
@@ -57,9 +57,9 @@ namespace UnityEngine
                 }
             }
             Input.EndFrame();
-            foreach (Object obj in doomed.ToArray())
+            foreach (GameObject gameObject in doomed.ToArray())
             {
-                Kill(obj);
+                Kill(gameObject);
             }
             doomed.Clear();
             StopInactiveRoutines();
@@ -275,15 +275,8 @@ namespace UnityEngine
             }
         }
 
-        private static void Kill(Object obj)
+        private static void Kill(GameObject gameObject)
         {
-            GameObject gameObject = obj is Component ? ((Component)obj).gameObject : (GameObject)obj;
-            if (obj is Component && !(obj is Transform))
-            {
-                obj.destroyed = true;
-                gameObject.components.Remove((Component)obj);
-                return;
-            }
             gameObject.destroyed = true;
             foreach (Component component in gameObject.components)
             {
