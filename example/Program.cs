@@ -60,11 +60,11 @@ public static class Program
                 Input.PressKey(KeyCode.Escape);
                 PlayerLoop.RunFrame();
                 break;
-            case "click" when Find<Button>(argument) != null:
-                Find<Button>(argument).onClick.Invoke();
+            case "click" when Find<Button>(argument) is Button button:
+                button.onClick.Invoke();
                 break;
-            case "toggle" when Find<Toggle>(argument) != null:
-                Find<Toggle>(argument).isOn = !Find<Toggle>(argument).isOn;
+            case "toggle" when Find<Toggle>(argument) is Toggle toggle:
+                toggle.isOn = !toggle.isOn;
                 break;
             case "background":
                 PlayerLoop.ApplicationPause(true);

@@ -219,7 +219,7 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren<T>();
         }
 
-        internal virtual Component Copy()
+        internal Component Copy()
         {
             return (Component)MemberwiseClone();
         }
