@@ -938,16 +938,22 @@ public class GameControl : MonoBehaviour
     IEnumerator CountingResume()//at first run it for 3sn
     {
         int i = 3;//3sn
-        // Shows 3, 2 and 1, each for one real second, then clears the text.
-        while (i != 0)
+        // Shows 3, 2 and 1, each for one real second, then clears the text. A pause during the
+        // count opens the window and ends it.
+        while (i != 0 && !window.activeSelf)
         {
             helperText.text = i.ToString();//visual
             i -= 1;
             yield return new WaitForSecondsRealtime(1f);//save real time timer
         }
         helperText.text = string.Empty;//after zero empty the text
-        // The pause button returns only after the countdown, so a pause cannot start while the
-        // countdown is still running.
+        // A pause that came during the count (the app sent to the background, or the pause button
+        // that SavePlayer shows) keeps the game frozen until the next resume counts again.
+        if (window.activeSelf)
+        {
+            yield break;
+        }
+        // The pause button returns only after the countdown.
         pauseButton.SetActive(true);//pause button on
         // Restores normal speed only at the end. Until then the game stays frozen from PauseGame
         // or GameOverAction.
@@ -1051,6 +1057,10 @@ public class GameControl : MonoBehaviour
         gameOverText.SetActive(false);//make gameOver window off
         videAdButton.SetActive(false);//make videAdButton off
         PlayerControl.playerInstance.SaveUsingAd();//recall the player for resume
+        if (PlayerPrefs.GetInt("music") == 1)//if music is on continue the paused music
+        {
+            backGroundSound.UnPause();
+        }
         StartCoroutine(CountingResume());//counting for resume
     }
 

@@ -156,7 +156,7 @@ public class PlayerControl : MonoBehaviour
                 // Touches above y = 4 are ignored, which keeps the top UI usable without steering.
                 if (tapPosition.y < 4)
                 {
-                    activeHeadRigid.velocity = new Vector2(tapPosition.x * snakeMovementSpeed, 0);
+                    activeHeadRigid.velocity = new Vector2((tapPosition.x - transform.position.x) * snakeMovementSpeed, 0);
                     transform.rotation = Quaternion.Euler(0f, 0f, snakeRotationSpeed * (tapPosition.x - transform.position.x));
                 }
             }

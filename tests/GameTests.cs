@@ -58,6 +58,8 @@ public class GameTests : Play
         Assert.True(head.rotation.eulerAngles.z < 0.1f || head.rotation.eulerAngles.z > 359.9f);
         Run("touch 0", "wait 2");
         Assert.Equal(-edge, head.position.x);
+        Run("touch 700", "wait 3");
+        Assert.InRange(head.position.x, 0.8f, 0.87f);
     }
 
     [Fact]
@@ -221,7 +223,10 @@ public class GameTests : Play
         Assert.False(Shown("gameOverText"));
         Assert.True(Shown("head"));
         Assert.Equal("3", TextOf("helperText"));
-        Run("wait 3.1");
+        Run("wait 1", "click pauseButton", "wait 2.1");
+        Assert.True(Shown("window"));
+        Assert.Equal(0f, Time.timeScale);
+        Run("click resumeButton", "wait 3.1");
         Assert.Equal(1f, Time.timeScale);
         Assert.All(Enumerable.Range(1, 5), i => Assert.Equal(Color.white, BodyPart(i).GetComponent<SpriteRenderer>().color));
         Run("touch 1080", "wait 1", "release");

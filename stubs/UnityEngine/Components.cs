@@ -101,6 +101,12 @@ namespace UnityEngine
             Console.WriteLine("[speaker] pauses " + clip.name);
         }
 
+        public void UnPause()
+        {
+            isPlaying = true;
+            Console.WriteLine("[speaker] continues " + clip.name);
+        }
+
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
             Console.WriteLine("[speaker] plays " + clip.name);
