@@ -109,13 +109,13 @@ public class PlayerControl : MonoBehaviour
             }
             hasTail = false;
         }
-        Vector3 screensize = new Vector3((float)Screen.width, (float)Screen.height, 0);
+        Vector3 screensize = new Vector3(Screen.width, Screen.height, 0);
         Vector3 max = cam.ScreenToWorldPoint(screensize);
         gameObject.GetComponent<SpriteRenderer>().sprite = mainAtlas.GetSprite(snakeImage[0]);
         headShape = "circle";
         headColor = "blue";
 
-        float width = (float)GetComponent<Renderer>().bounds.extents.x;
+        float width = GetComponent<Renderer>().bounds.extents.x;
         maxWidth = max.x - width;
         anim = transform.GetChild(0).GetComponent<Animator>();
         imgAnim = transform.GetChild(0).GetComponent<SpriteRenderer>();
@@ -206,7 +206,7 @@ public class PlayerControl : MonoBehaviour
         Destroy(other.gameObject);
         MyProperties temp = other.gameObject.GetComponent<MyProperties>();
         // With a full power bar any pickup is collected, even a matching one.
-        if (other.gameObject.GetComponent<MyProperties>().Collision() || powerCount >= maxPowerCount)
+        if (temp.Collision() || powerCount >= maxPowerCount)
         {
             yield return 0;
             SetItems(temp);
@@ -286,9 +286,9 @@ public class PlayerControl : MonoBehaviour
         // Each new part is placed 0.2 below the current last part, with its rotation.
         Transform tempTransform = Instantiate(bodyPrefab[index],
             new Vector2(
-            BodyParts[BodyParts.Count - 1].transform.position.x,
-            BodyParts[BodyParts.Count - 1].transform.position.y - 0.2f),
-            BodyParts[BodyParts.Count - 1].transform.rotation
+            BodyParts[BodyParts.Count - 1].position.x,
+            BodyParts[BodyParts.Count - 1].position.y - 0.2f),
+            BodyParts[BodyParts.Count - 1].rotation
             ).transform;
         // Sibling of the head, so the parent's child indices 1..beginSize address the body parts.
         tempTransform.SetParent(transform.parent);
@@ -343,7 +343,7 @@ public class PlayerControl : MonoBehaviour
         for (int i = 1; i != beginSize + 1; i++)
         {
             transform.parent.GetChild(i).GetComponent<Animator>().SetTrigger("snakeBackDie");
-            SpriteRenderer spriteRenderer =transform.parent.transform.GetChild(i).GetComponent<SpriteRenderer>();
+            SpriteRenderer spriteRenderer =transform.parent.GetChild(i).GetComponent<SpriteRenderer>();
             spriteRenderer.color = imgAnim.color;
         }
         yield return new WaitForSeconds(0.5f);
@@ -359,7 +359,7 @@ public class PlayerControl : MonoBehaviour
         gameObject.SetActive(true);
         for (int i = 1; i != beginSize + 1; i++) 
         {
-            SpriteRenderer spriteRenderer = transform.parent.transform.GetChild(i).GetComponent<SpriteRenderer>();
+            SpriteRenderer spriteRenderer = transform.parent.GetChild(i).GetComponent<SpriteRenderer>();
             spriteRenderer.color = Color.white;
         }
     }
