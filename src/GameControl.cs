@@ -39,7 +39,7 @@ public class GameControl : MonoBehaviour
     /// Six groups of challenge type numbers, used above level 10 and chosen by level modulo 6.
     /// </summary>
     private byte[][] group = new byte[6][] {new byte[] { 6, 10}, new byte[] { 0, 1, 3}, new byte[] { 2, 4, 5, 9}, new byte[] { 14, 15, 17, 18}, new byte[] { 7, 8}, new byte[] { 11, 12, 13, 16}};//Level system. Lower 10 rising level follow the order and after030 rising level follow the priority order
-    private float speedController;//difficulty timer
+    private float speedTimer;//difficulty timer
     public bool gameOver;//is gameOver?
 
 
@@ -65,7 +65,7 @@ public class GameControl : MonoBehaviour
     private int definition1;
     private int definition2;
     //to flow key sequence
-    private short flag;
+    private short sequenceStep;
     /// <summary>
     /// Sprite names by index: 0-15 are shape and colour with four colours per shape, 16-19 are
     /// shape only, 20-23 are colour only, and 24 is any item.
@@ -149,13 +149,13 @@ public class GameControl : MonoBehaviour
         {
             // deltaTime is 0 while frozen, so pause time does not count toward the next speed
             // step.
-            speedController += Time.deltaTime;//fixing the speed
+            speedTimer += Time.deltaTime;//fixing the speed
             // Every 5 seconds of scaled time, speed and poolLength each go up by one. Starting
             // from 1, speed reaches 130 after about 129 steps, or roughly 645 seconds.
-            if (speedController >= 5)//if speed timer reaches 5sn, increase the speed
+            if (speedTimer >= 5)//if speed timer reaches 5sn, increase the speed
             {
                 scrollSpeed += 1;//increase the speed
-                speedController = 0f;//set the timer
+                speedTimer = 0f;//set the timer
                 poolLength += 1;//increase the cactus lenght
             }
         }
@@ -301,78 +301,78 @@ public class GameControl : MonoBehaviour
                 }
                 break;
             case 10://SequenceXperX
-                // Sequence types pass the first target and then the second. flag reaches 2 only
-                // when the second target is collected directly after the first.
+                // Sequence types pass the first target and then the second. sequenceStep reaches 2
+                // only when the second target is collected directly after the first.
                 ChallengeSequence(tempIndex, definition1, tempIndex, definition2);//all the cactus
-                // flag is reset here before completion, so the next sequence challenge starts from
-                // the first step.
-                if (flag == 2)//if 0 challenge complete
+                // sequenceStep is reset here before completion, so the next sequence challenge
+                // starts from the first step.
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 11://SequenceXperYperX
                 ChallengeSequence(tempIndex, definition1, tempIndex / length + xCount, definition2);//1st index to X indexes. second index to all the indexes
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 12://SequenceXperYperY
                 ChallengeSequence(tempIndex, definition1, tempIndex % length + yCount, definition2);//1st index to X indexes. second index to all the indexes 
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 13://SequenceXXpertperY
                 ChallengeSequence(tempIndex / length + xCount, definition1, tempIndex, definition2);//1st index to X indexes. second index to all the indexes
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 14://SequenceXperXperX
                 ChallengeSequence(tempIndex / length + xCount, definition1, tempIndex / length + xCount, definition2);//1st index to X indexes. second index to all the indexes
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 15://SequenceXperXperY
                 ChallengeSequence(tempIndex / length + xCount, definition1, tempIndex % length + yCount, definition2);//1st index to X indexes. second index to all the indexes
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 16://SequenceYperXperY
                 ChallengeSequence(tempIndex % length + yCount, definition1, tempIndex, definition2);//1st index to X indexes. second index to all the indexes
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 17://SequenceYperXperY
                 ChallengeSequence(tempIndex % length + yCount, definition1, tempIndex / length + xCount, definition2);//1st index to X indexes. second index to all the indexes
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
             case 18://SequenceYperYperY
                 ChallengeSequence(tempIndex % length + yCount, definition1, tempIndex % length + yCount, definition2);//1st index to X indexes. second index to all the indexes
-                if (flag == 2)//if 0 challenge complete
+                if (sequenceStep == 2)//if 0 challenge complete
                 {
-                    flag = 0;
+                    sequenceStep = 0;
                     ChallengeComplete();
                 }
                 break;
@@ -422,15 +422,15 @@ public class GameControl : MonoBehaviour
         // sequence at step 1 instead of finishing it.
         if (index1 == definition1)//first index is appropiate
         {
-            flag = 1;//1 index is appropiate
+            sequenceStep = 1;//1 index is appropiate
         }
-        else if (flag == 1 && index2 == definition2)//if 1st index is appropiate and 2nd index is appropiate set flag 2
+        else if (sequenceStep == 1 && index2 == definition2)//if 1st index is appropiate and 2nd index is appropiate set sequenceStep 2
         {
-            flag = 2;
+            sequenceStep = 2;
         }
-        else//otherwise set the flag to 0
+        else//otherwise set the sequenceStep to 0
         {
-            flag = 0;
+            sequenceStep = 0;
         }
     }
 
@@ -511,7 +511,7 @@ public class GameControl : MonoBehaviour
         }
         yield return new WaitForSeconds(waitTime);
         // Clears any half-finished sequence step from the previous challenge.
-        flag = 0;
+        sequenceStep = 0;
         if (challengeLevel > 10)//upper 10 level challenges choose from groups
         {
             //group array, 6 different challenge group. Not actual challenge type.
