@@ -121,7 +121,7 @@ public class GameControl : MonoBehaviour
         gameOver = false;//game is not over
         scoreText.text = "0";//set initial score
         // Challenges start only after the tutorial is done. Otherwise the challenge UI stays blank
-        // until TutorialHeping.
+        // until TutorialHelping.
         if (PlayerPrefs.GetInt("tutorial") == 1)//if player pass the tutorial, start the first challenge
         {
             StartCoroutine(NewChallenge());
@@ -1088,7 +1088,7 @@ public class GameControl : MonoBehaviour
     /// Toggles a sample "x3 circleBlue" challenge for the tutorial. An empty count text is read as
     /// hidden.
     /// </summary>
-    public void TutorialHeping()//tutorial text
+    public void TutorialHelping()//tutorial text
     {
         if (challengeText1.text == string.Empty)//on
         {

@@ -196,11 +196,11 @@ public class ObstaclePool : MonoBehaviour
         tutorialArrow.transform.localScale = new Vector3(1f, 1f, 1f);
         tutorialNextButton.SetActive(true);
         tutorialMainText.text = "Complete this challenge to unlock new features";
-        GameControl.instance.TutorialHeping();
+        GameControl.instance.TutorialHelping();
         Time.timeScale = 0f;
         yield return new WaitForSeconds(0.2f);
         tutorialMainText.text = string.Empty;
-        GameControl.instance.TutorialHeping();
+        GameControl.instance.TutorialHelping();
         tutorialArrow.SetActive(false);
         yield return new WaitForSeconds(0.2f);
         tutorialMainText.text = "You're ready,\nLet's go";
