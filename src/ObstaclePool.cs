@@ -18,7 +18,7 @@ public class ObstaclePool : MonoBehaviour
     /// Spawn order for obstacles: a random index below poolLength is mapped through this table, so
     /// a small pool still mixes shapes and colours.
     /// </summary>
-    private short[] temporaryLengthObs = { 0, 9, 7, 14, 2, 8, 5, 15, 3, 10, 4, 13, 1, 11, 6, 12 };
+    private short[] spawnOrder = { 0, 9, 7, 14, 2, 8, 5, 15, 3, 10, 4, 13, 1, 11, 6, 12 };
     
     private float screenWidth;
     private int lengthObs;
@@ -55,8 +55,8 @@ public class ObstaclePool : MonoBehaviour
         screenWidth = Camera.main.ScreenToWorldPoint(new Vector2(Screen.width, 0)).x-0.3f;
 
         // Finger hint that slides left and right for five seconds and then destroys itself.
-        GameObject b =  Instantiate(touchTut, new Vector2(0, -1.75f), Quaternion.Euler(0f,0f,18f));
-        StartCoroutine(touchSlide(b.GetComponent<Rigidbody2D>()));
+        GameObject touchHint =  Instantiate(touchTut, new Vector2(0, -1.75f), Quaternion.Euler(0f,0f,18f));
+        StartCoroutine(touchSlide(touchHint.GetComponent<Rigidbody2D>()));
 
         if (!PlayerPrefs.HasKey("tutorial"))
         {
@@ -92,10 +92,10 @@ public class ObstaclePool : MonoBehaviour
             float spawnX = Random.Range(-screenWidth, screenWidth);
             float spawnY = 5.1f;
 
-            GameObject clone = Instantiate(columnPrefabs[temporaryLengthObs[rand]],
+            GameObject clone = Instantiate(columnPrefabs[spawnOrder[rand]],
                 new Vector2(spawnX, spawnY), Quaternion.identity);
 
-            clone.GetComponent<SpriteRenderer>().sprite = mAtlas.GetSprite(obstacleImage[temporaryLengthObs[rand]]);
+            clone.GetComponent<SpriteRenderer>().sprite = mAtlas.GetSprite(obstacleImage[spawnOrder[rand]]);
 
             // Spawn interval shrinks by 0.001 s per spawn, from 2.5 s down to the 0.7 s floor
             // after 1800 spawns.

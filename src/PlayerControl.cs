@@ -252,14 +252,14 @@ public class PlayerControl : MonoBehaviour
 
     private void SnakeBackPowerUpAnim(string snakeAnimString)
     {
-        int temporary = 0;
+        int tailLength = 0;
         if (activatedSkin == 3 || activatedSkin == 4)
         {
-            temporary = 3;
+            tailLength = 3;
         }
         // The tail parts are skipped, so with a tail only the first beginSize - 3 parts get the
         // animation.
-        for (int i = 1; i != beginSize + 1 - temporary; i++)
+        for (int i = 1; i != beginSize + 1 - tailLength; i++)
         {
             transform.parent.GetChild(i).GetComponent<Animator>().SetTrigger(snakeAnimString);
         }
